@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExplosionAnimacion : MonoBehaviour
+{
+    private void FinExplosion()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class MoverArribaAbajo : MonoBehaviour
+{
+    public float velocidadMov = 5f;
+    private bool moverse = true;
+
+    public bool boss;
+
+    private bool entroPatalla;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (transform.position.y < 5f && boss)
+        {
+            entroPatalla = true;
+            moverse = false;
+            velocidadMov = 0.1f;
+        }
+        if(transform.position.y > 7.35f && boss && entroPatalla)
+        {
+            entroPatalla = false;
+            moverse = true;
+        }
+        
+    }
+
+    private void FixedUpdate()
+    {
+        Vector2 posicion = transform.position;
+        if (moverse)
+        {
+            
+            posicion.y -= velocidadMov * Time.fixedDeltaTime;
+            transform.position = posicion;
+        }
+        
+        if (entroPatalla)
+        {
+            posicion = transform.position;
+            posicion.y += velocidadMov * Time.fixedDeltaTime;
+            transform.position = posicion;
+            
+        }
+        
+    }
+}
