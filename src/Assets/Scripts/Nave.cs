@@ -200,6 +200,8 @@ public class Nave : MonoBehaviour
         var destructible = collision.GetComponent<Destructible>();
         if(destructible != null)
         {
+            if (!invencible)
+                Nivel.instance.QuitarEnemigo();
             Hit(destructible.gameObject);
         }
 
