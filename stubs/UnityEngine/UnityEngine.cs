@@ -198,7 +198,7 @@ public class Animator : MonoBehaviour
         if (tiempo >= duracion)
         {
             tiempo = 0;
-            gameObject.componentes.OfType<MonoBehaviour>().ToList().ForEach(c => c.Enviar(evento));
+            Motor.Avisar(gameObject, evento);
         }
     }
 }
@@ -257,7 +257,7 @@ public static class Motor
 
     internal static IEnumerable<GameObject> Activos() => objetos.Where(o => o.activo);
 
-    // Awake a los componentes nuevos de objetos activos, y luego (Iniciar) Start antes de su primer paso.
+    // Awake a los scripts nuevos de objetos activos; su Start llega antes de su primer paso (Todos).
     internal static void Despertar() => Pasar(porDespertar, "Awake", porIniciar);
 
     private static void Pasar(List<Component> pendientes, string mensaje, List<Component> despues = null)
@@ -276,17 +276,18 @@ public static class Motor
     {
         Despertar();
         Pasar(porIniciar, "Start");
-        foreach (var c in Activos().SelectMany(o => o.componentes.OfType<MonoBehaviour>()).ToList())
-        {
-            Avisar(c, mensaje);
-        }
+        Activos().ToList().ForEach(o => Avisar(o, mensaje));
     }
 
-    private static void Avisar(Component c, string mensaje, object otra = null)
+    // El mensaje a cada script del objeto, mientras siga activo.
+    internal static void Avisar(GameObject o, string mensaje, params object[] argumentos)
     {
-        if (c.gameObject.activo)
+        foreach (var c in o.componentes.OfType<MonoBehaviour>().ToList())
         {
-            c.Enviar(mensaje, otra == null ? [] : [otra]);
+            if (o.activo)
+            {
+                c.Enviar(mensaje, argumentos);
+            }
         }
     }
 
@@ -309,8 +310,8 @@ public static class Motor
         }
         foreach (var (a, b) in ahora.Except(contactos).ToList())
         {
-            a.gameObject.componentes.OfType<MonoBehaviour>().ToList().ForEach(c => Avisar(c, "OnTriggerEnter2D", b));
-            b.gameObject.componentes.OfType<MonoBehaviour>().ToList().ForEach(c => Avisar(c, "OnTriggerEnter2D", a));
+            Avisar(a.gameObject, "OnTriggerEnter2D", b);
+            Avisar(b.gameObject, "OnTriggerEnter2D", a);
         }
         contactos = ahora;
     }
