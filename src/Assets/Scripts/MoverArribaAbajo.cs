@@ -7,7 +7,7 @@ public class MoverArribaAbajo : MonoBehaviour
 
     public bool boss;
 
-    private bool entroPatalla;
+    private bool entroPantalla;
 
     // Start is called before the first frame update
     void Start()
@@ -20,13 +20,13 @@ public class MoverArribaAbajo : MonoBehaviour
     {
         if (transform.position.y < 5f && boss)
         {
-            entroPatalla = true;
+            entroPantalla = true;
             moverse = false;
             velocidadMov = 0.1f;
         }
-        if(transform.position.y > 7.35f && boss && entroPatalla)
+        if(transform.position.y > 7.35f && boss && entroPantalla)
         {
-            entroPatalla = false;
+            entroPantalla = false;
             moverse = true;
         }
         
@@ -42,7 +42,7 @@ public class MoverArribaAbajo : MonoBehaviour
             transform.position = posicion;
         }
         
-        if (entroPatalla)
+        if (entroPantalla)
         {
             posicion = transform.position;
             posicion.y += velocidadMov * Time.fixedDeltaTime;

@@ -11,7 +11,7 @@ public class MoverOnda : MonoBehaviour
 
     public bool boss;
 
-    private bool entroPatalla;
+    private bool entroPantalla;
     private bool moverse;
     // Start is called before the first frame update
     void Start()
