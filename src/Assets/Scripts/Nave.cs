@@ -156,7 +156,7 @@ public class Nave : MonoBehaviour
     private void ResetearNave()
     {
         transform.position = posicionInicial;
-        Nivel.instance.ResetarNivel();
+        Nivel.instance.ResetearNivel();
     }
 
     private void Hit(GameObject gameObjectHit)

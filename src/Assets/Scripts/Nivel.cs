@@ -63,7 +63,7 @@ public class Nivel : MonoBehaviour
         }
     }
 
-    public void ResetarNivel()
+    public void ResetearNivel()
     {
         var balas = FindObjectsOfType<BalaMain>();
 
